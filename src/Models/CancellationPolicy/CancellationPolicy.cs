@@ -1,0 +1,31 @@
+using System.Web;
+
+namespace B2CPortal.Models.CancellationPolicy
+{
+    public  class CancellationPolicy 
+    {
+        
+
+        public bool IsPermmited { get; set; }
+        public string Condition { get; set; }
+        public string ConditionInText { get; set; }
+        public string AdultCost { get; set; }
+        public string ChildCost { get; set; }
+        public string InfantCost { get; set; }
+
+
+    }
+
+    public class DateChangePolicy
+    {
+
+        public bool IsPermmited { get; set; }
+        public string Condition { get; set; }
+        public string ConditionInText { get; set; }
+        public string AdultCost { get; set; }
+        public string ChildCost { get; set; }
+        public string InfantCost { get; set; }
+
+
+    }
+}

@@ -1,0 +1,8 @@
+using System.Web;
+
+namespace B2CPortal.Models.ReviewBooking
+{
+    public class ReviewBooking
+    {
+    }
+}
