@@ -14,6 +14,7 @@ namespace B2CPortal.Controllers
     {
         private string API_KEY = ConfigurationManager.AppSettings["API_KEY"].ToString();
         private string API_USER = ConfigurationManager.AppSettings["API_USER"].ToString();
+        private string API_URL = ConfigurationManager.AppSettings["API_URL"].ToString();
         [HandleError]
 
         public ActionResult Index()
@@ -23,7 +24,7 @@ namespace B2CPortal.Controllers
             {
                 using (var client = new HttpClient())
                 {
-                    client.BaseAddress = new Uri("http://203.0.113.10/webApi/api/Home/PackageTypeList");
+                    client.BaseAddress = new Uri(API_URL + "Home/PackageTypeList");
                     client.DefaultRequestHeaders.Add("API_KEY", API_KEY);
                     client.DefaultRequestHeaders.Add("API_USER", API_USER);
                     client.DefaultRequestHeaders.Accept.Add(
@@ -39,7 +40,7 @@ namespace B2CPortal.Controllers
                         PackageTypes = Newtonsoft.Json.JsonConvert.DeserializeObject<List<PackageType>>(Convert.ToString(data));
                     }
 
-                    HttpResponseMessage responsePackageCategory = client.GetAsync("http://203.0.113.10/webApi/api/Home/PackageCategroryList").Result;
+                    HttpResponseMessage responsePackageCategory = client.GetAsync(API_URL + "Home/PackageCategroryList").Result;
                     List<PackageCategory> PackageCategory = new List<PackageCategory>();
                     if (responsePackageCategory.IsSuccessStatusCode)
                     {
@@ -48,7 +49,7 @@ namespace B2CPortal.Controllers
                         PackageCategory = Newtonsoft.Json.JsonConvert.DeserializeObject<List<PackageCategory>>(Convert.ToString(data));
                     }
 
-                    HttpResponseMessage responseDestination = client.GetAsync("http://203.0.113.10/webApi/api/Home/DestinationCityList").Result;
+                    HttpResponseMessage responseDestination = client.GetAsync(API_URL + "Home/DestinationCityList").Result;
                     List<DestinationCity> DestinationList = new List<DestinationCity>();
                     if (responseDestination.IsSuccessStatusCode)
                     {
@@ -57,7 +58,7 @@ namespace B2CPortal.Controllers
                         DestinationList = Newtonsoft.Json.JsonConvert.DeserializeObject<List<DestinationCity>>(Convert.ToString(data));
                     }
 
-                    HttpResponseMessage responseUmrah = client.GetAsync("http://203.0.113.10/webApi/api/Home/GetDailyUmrahPackage").Result;
+                    HttpResponseMessage responseUmrah = client.GetAsync(API_URL + "Home/GetDailyUmrahPackage").Result;
                     List<DailyUmrahPackageList> UmrahList = new List<DailyUmrahPackageList>();
                     if (responseUmrah.IsSuccessStatusCode)
                     {
@@ -65,7 +66,7 @@ namespace B2CPortal.Controllers
                         object data = Newtonsoft.Json.JsonConvert.DeserializeObject(responseString);
                         UmrahList = Newtonsoft.Json.JsonConvert.DeserializeObject<List<DailyUmrahPackageList>>(Convert.ToString(data));
                     }
-                    HttpResponseMessage responseCity = client.GetAsync("http://203.0.113.10/webApi/api/Home/GetFeaturedHotelsCity").Result;
+                    HttpResponseMessage responseCity = client.GetAsync(API_URL + "Home/GetFeaturedHotelsCity").Result;
                     List<HotelCityNameList> CityList = new List<HotelCityNameList>();
                     if (responseCity.IsSuccessStatusCode)
                     {
@@ -76,7 +77,7 @@ namespace B2CPortal.Controllers
 
                     var parameter = Newtonsoft.Json.JsonConvert.SerializeObject("QCA");
                     var inputContent = new StringContent(parameter, Encoding.UTF8, "application/json");
-                    HttpResponseMessage response1 = client.PostAsync("http://203.0.113.10/webApi/api/Home/FeaturedHotels", inputContent).Result;
+                    HttpResponseMessage response1 = client.PostAsync(API_URL + "Home/FeaturedHotels", inputContent).Result;
                     List<HomeHotelDetails> Details = new List<HomeHotelDetails>();
 
                     if (response1.IsSuccessStatusCode)
@@ -126,7 +127,7 @@ namespace B2CPortal.Controllers
             List<HomeHotelDetails> Details = new List<HomeHotelDetails>();         
             using (var client = new HttpClient())
             {
-                client.BaseAddress = new Uri("http://203.0.113.10/webApi/api/Home/FeaturedHotels");
+                client.BaseAddress = new Uri(API_URL + "Home/FeaturedHotels");
                 client.DefaultRequestHeaders.Add("API_KEY", API_KEY);
                 client.DefaultRequestHeaders.Add("API_USER", API_USER);
                 client.DefaultRequestHeaders.Accept.Add(                    
@@ -152,12 +153,12 @@ namespace B2CPortal.Controllers
             List<DepartureCity> Departure = new List<DepartureCity>();
             using (var client = new HttpClient())
             {
-                client.BaseAddress = new Uri("http://203.0.113.10/webApi/api/Home/DepartureCityList");
+                client.BaseAddress = new Uri(API_URL + "Home/DepartureCityList");
                 client.DefaultRequestHeaders.Add("API_KEY", API_KEY);
                 client.DefaultRequestHeaders.Add("API_USER", API_USER);
                 client.DefaultRequestHeaders.Accept.Add(
                     new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
-                HttpResponseMessage response1 = client.GetAsync("http://203.0.113.10/webApi/api/Home/DepartureCityList").Result;
+                HttpResponseMessage response1 = client.GetAsync(API_URL + "Home/DepartureCityList").Result;
                 if (response1.IsSuccessStatusCode)
                 {
                     var responseString = response1.Content.ReadAsStringAsync().Result;
@@ -176,12 +177,12 @@ namespace B2CPortal.Controllers
             List<DepartureCity> Destination = new List<DepartureCity>();
             using (var client = new HttpClient())
             {
-                client.BaseAddress = new Uri("http://203.0.113.10/webApi/api/Home/DestinationCityList");
+                client.BaseAddress = new Uri(API_URL + "Home/DestinationCityList");
                 client.DefaultRequestHeaders.Add("API_KEY", API_KEY);
                 client.DefaultRequestHeaders.Add("API_USER", API_USER);
                 client.DefaultRequestHeaders.Accept.Add(
                     new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
-                HttpResponseMessage response1 = client.GetAsync("http://203.0.113.10/webApi/api/Home/DestinationCityList").Result;
+                HttpResponseMessage response1 = client.GetAsync(API_URL + "Home/DestinationCityList").Result;
                 if (response1.IsSuccessStatusCode)
                 {
                     var responseString = response1.Content.ReadAsStringAsync().Result;
@@ -224,7 +225,7 @@ namespace B2CPortal.Controllers
             var inputContent = new StringContent(Jsonstring, Encoding.UTF8, "application/json");
             using (var client = new HttpClient())
             {
-                client.BaseAddress = new Uri("http://203.0.113.10/webApi/api/Home/CalendarDates");
+                client.BaseAddress = new Uri(API_URL + "Home/CalendarDates");
                 client.DefaultRequestHeaders.Add("API_KEY", API_KEY);
                 client.DefaultRequestHeaders.Add("API_USER", API_USER);
                 client.DefaultRequestHeaders.Accept.Add(
@@ -286,12 +287,12 @@ namespace B2CPortal.Controllers
             {                
                 using (var client = new HttpClient())
                 {
-                    client.BaseAddress = new Uri("http://203.0.113.10/webApi/api/Home/GetHomeHotelDetails");
+                    client.BaseAddress = new Uri(API_URL + "Home/GetHomeHotelDetails");
                     client.DefaultRequestHeaders.Add("API_KEY", API_KEY);
                     client.DefaultRequestHeaders.Add("API_USER", API_USER);
                     client.DefaultRequestHeaders.Accept.Add(
                         new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
-                    HttpResponseMessage response1 = client.GetAsync("http://203.0.113.10/webApi/api/Home/DepartureCityList").Result;
+                    HttpResponseMessage response1 = client.GetAsync(API_URL + "Home/DepartureCityList").Result;
                     if (response1.IsSuccessStatusCode)
                     {
                         var responseString = response1.Content.ReadAsStringAsync().Result;

@@ -15,6 +15,7 @@ namespace B2CPortal.Controllers
     {
         private string API_KEY = ConfigurationManager.AppSettings["API_KEY"].ToString();
         private string API_USER = ConfigurationManager.AppSettings["API_USER"].ToString();
+        private string API_URL = ConfigurationManager.AppSettings["API_URL"].ToString();
         // GET: PackageDetails
 
         public ActionResult Index()
@@ -44,7 +45,7 @@ namespace B2CPortal.Controllers
                     var parameter = Newtonsoft.Json.JsonConvert.SerializeObject(checkS);
                     var inputContent = new StringContent(parameter, Encoding.UTF8, "application/json");
 
-                    HttpResponseMessage response1 = client.PostAsync("http://203.0.113.10/webApi/api/ReviewBooking/CheckHotelAvailability", inputContent).Result;
+                    HttpResponseMessage response1 = client.PostAsync(API_URL + "ReviewBooking/CheckHotelAvailability", inputContent).Result;
                     if (response1.IsSuccessStatusCode)
                     {
                         var responseString = response1.Content.ReadAsStringAsync().Result;
@@ -55,7 +56,7 @@ namespace B2CPortal.Controllers
                     var Jsonstring = Newtonsoft.Json.JsonConvert.SerializeObject(checkS);
                     var inputContent1 = new StringContent(parameter, Encoding.UTF8, "application/json");
 
-                    HttpResponseMessage response2 = client.PostAsync("http://203.0.113.10/webApi/api/ReviewBooking/CheckFlightAvailability", inputContent1).Result;
+                    HttpResponseMessage response2 = client.PostAsync(API_URL + "ReviewBooking/CheckFlightAvailability", inputContent1).Result;
                     if (response2.IsSuccessStatusCode)
                     {
                         var responseString = response2.Content.ReadAsStringAsync().Result;
@@ -126,7 +127,7 @@ namespace B2CPortal.Controllers
                     client.DefaultRequestHeaders.Accept.Add(
                                  new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
 
-                    HttpResponseMessage response1 = client.PostAsync("http://203.0.113.10/webApi/api/PackageDetail/GetPackageDetailsByID", inputContent).Result;
+                    HttpResponseMessage response1 = client.PostAsync(API_URL + "PackageDetail/GetPackageDetailsByID", inputContent).Result;
                     if (response1.IsSuccessStatusCode)
                     {
                         var responseString = response1.Content.ReadAsStringAsync().Result;
@@ -178,14 +179,15 @@ namespace B2CPortal.Controllers
 
                     inputParams.PackageData = "";
                     inputParams.Flag = "";
-                    client.DefaultRequestHeaders.Add("API_KEY", "YOUR_API_KEY");
+                    client.DefaultRequestHeaders.Add("API_KEY", API_KEY);
+                    client.DefaultRequestHeaders.Add("API_USER", API_USER);
                     client.DefaultRequestHeaders.Accept.Add(
                                  new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
 
                     var parameter = Newtonsoft.Json.JsonConvert.SerializeObject(inputParams);
                     var inputContent = new StringContent(parameter, Encoding.UTF8, "application/json");
 
-                    HttpResponseMessage response1 = client.PostAsync("http://203.0.113.10/webApi/api/PackageDetail/GetPackageDetailsRoomPrice", inputContent).Result;
+                    HttpResponseMessage response1 = client.PostAsync(API_URL + "PackageDetail/GetPackageDetailsRoomPrice", inputContent).Result;
                     if (response1.IsSuccessStatusCode)
                     {
                         var responseString = response1.Content.ReadAsStringAsync().Result;
@@ -203,7 +205,7 @@ namespace B2CPortal.Controllers
             ListOfDefaultData List = new ListOfDefaultData();
             using (var client = new HttpClient())
             {
-                client.BaseAddress = new Uri("http://203.0.113.10/webApi/api/Home/PackageTypeList");
+                client.BaseAddress = new Uri(API_URL + "Home/PackageTypeList");
                 client.DefaultRequestHeaders.Add("API_KEY", API_KEY);
                 client.DefaultRequestHeaders.Add("API_USER", API_USER);
                 client.DefaultRequestHeaders.Accept.Add(
@@ -218,7 +220,7 @@ namespace B2CPortal.Controllers
                     PackageType = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.Home.PackageType>>(Convert.ToString(data));
                 }
 
-                HttpResponseMessage responsePackageCategory = client.GetAsync("http://203.0.113.10/webApi/api/Home/PackageCategroryList").Result;
+                HttpResponseMessage responsePackageCategory = client.GetAsync(API_URL + "Home/PackageCategroryList").Result;
                 var PackageCategory = new List<Models.Home.PackageCategory>();
                 if (responsePackageCategory.IsSuccessStatusCode)
                 {
@@ -227,7 +229,7 @@ namespace B2CPortal.Controllers
                     PackageCategory = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.Home.PackageCategory>>(Convert.ToString(data));
                 }
 
-                HttpResponseMessage responseDestination = client.GetAsync("http://203.0.113.10/webApi/api/Home/DestinationCityList").Result;
+                HttpResponseMessage responseDestination = client.GetAsync(API_URL + "Home/DestinationCityList").Result;
                 var DestinationList = new List<Models.Home.DestinationCity>();
                 if (responseDestination.IsSuccessStatusCode)
                 {

@@ -28,6 +28,7 @@ namespace B2CPortal.Controllers
         // Start API Call Function Zone...
         string API_KEY = System.Configuration.ConfigurationManager.AppSettings["API_KEY"].ToString();
         string API_USER = System.Configuration.ConfigurationManager.AppSettings["API_USER"].ToString();
+        string API_URL = System.Configuration.ConfigurationManager.AppSettings["API_URL"].ToString();
 
         // Reviewpage Desinging part Api Call Action
         public class ReviewBookingAPIParameters
@@ -128,7 +129,7 @@ namespace B2CPortal.Controllers
                        new MediaTypeWithQualityHeaderValue("text/plain"));
                     var objClientData = JsonConvert.SerializeObject(parameters);
                     HttpContent inputContent = new System.Net.Http.StringContent(objClientData, UnicodeEncoding.UTF8, "application/json");
-                    HttpResponseMessage responseMessage = client.PostAsync("http://10.0.3.174/webApi/api/ReviewBooking/CheckHotelAvailability", inputContent).Result;
+                    HttpResponseMessage responseMessage = client.PostAsync(API_URL + "ReviewBooking/CheckHotelAvailability", inputContent).Result;
                     if (responseMessage.IsSuccessStatusCode)
                     {
                         var responseData = responseMessage.Content.ReadAsStringAsync().Result;
@@ -137,7 +138,7 @@ namespace B2CPortal.Controllers
                     }
                     var objData = JsonConvert.SerializeObject(parameters);
                     HttpContent requestContent = new System.Net.Http.StringContent(objClientData, UnicodeEncoding.UTF8, "application/json");
-                    HttpResponseMessage FlightResponseMessage = client.PostAsync("http://10.0.3.174/webApi/api/ReviewBooking/CheckFlightAvailability", requestContent).Result;
+                    HttpResponseMessage FlightResponseMessage = client.PostAsync(API_URL + "ReviewBooking/CheckFlightAvailability", requestContent).Result;
                     if (FlightResponseMessage.IsSuccessStatusCode)
                     {
                         var FlightResponseData = FlightResponseMessage.Content.ReadAsStringAsync().Result;
@@ -209,7 +210,7 @@ namespace B2CPortal.Controllers
                     HttpContent inputContent = new System.Net.Http.StringContent(objClientData, UnicodeEncoding.UTF8, "application/json");
                     client.DefaultRequestHeaders.Accept.Add(
                        new MediaTypeWithQualityHeaderValue("text/plain"));
-                    HttpResponseMessage responseMessage = client.PostAsync("http://10.0.3.174/webApi/api/ReviewBooking/GetReviewPackageDetailsByID", inputContent).Result;
+                    HttpResponseMessage responseMessage = client.PostAsync(API_URL + "ReviewBooking/GetReviewPackageDetailsByID", inputContent).Result;
                     if (responseMessage.IsSuccessStatusCode)
                     {
                         var responseData = responseMessage.Content.ReadAsStringAsync().Result;
@@ -253,7 +254,7 @@ namespace B2CPortal.Controllers
                     reviewParameters.PackageCategory = packageCategory;
                     reviewParameters.PackageType = packageType;
                     reviewParameters.Flag = Flag;
-                    client.BaseAddress = new Uri("http://10.0.3.174/webApi/api/BookingFareRules/BookingCancellationRules");
+                    client.BaseAddress = new Uri(API_URL + "BookingFareRules/BookingCancellationRules");
                     client.DefaultRequestHeaders.Add("API_KEY", API_KEY);
                     client.DefaultRequestHeaders.Add("API_USER", API_USER);
                     client.DefaultRequestHeaders.Accept.Add(
@@ -381,7 +382,7 @@ namespace B2CPortal.Controllers
                     paymentPolicyParameters.IsHybridBooking = IsHybridBooking;
                     paymentPolicyParameters.TotalFlightCost = TotalFlightCost;
                     paymentPolicyParameters.PersonCount = PersonCount;
-                    client.BaseAddress = new Uri("http://10.0.3.174/webApi/api/BookingFareRules/BookingPaymentRules");
+                    client.BaseAddress = new Uri(API_URL + "BookingFareRules/BookingPaymentRules");
                     client.DefaultRequestHeaders.Add("API_KEY", API_KEY);
                     client.DefaultRequestHeaders.Add("API_USER", API_USER);
                     var objData = JsonConvert.SerializeObject(paymentPolicyParameters);
@@ -763,7 +764,7 @@ namespace B2CPortal.Controllers
                        new MediaTypeWithQualityHeaderValue("text/plain"));
                     var objData = JsonConvert.SerializeObject(bookingParameters);
                     HttpContent inputContent = new System.Net.Http.StringContent(objData, UnicodeEncoding.UTF8, "application/json");
-                    HttpResponseMessage responseMessage = client.PostAsync("http://10.0.3.174/webApi/api/Booking/ConfirmBooking", inputContent).Result;
+                    HttpResponseMessage responseMessage = client.PostAsync(API_URL + "Booking/ConfirmBooking", inputContent).Result;
 
                     BookingTravelerDetailsParameters LeadTravelerDetails = bookingParameters.bookingTravelerDetailsParameters.Where(x => x.IsLeadPassenger == 1).FirstOrDefault();
                     bookingSuccess.LeadTravelerName = LeadTravelerDetails.GivenName + " " + LeadTravelerDetails.SurName;
@@ -916,7 +917,7 @@ namespace B2CPortal.Controllers
                    new MediaTypeWithQualityHeaderValue("text/plain"));
                 var objData = JsonConvert.SerializeObject(paymentRequest);
                 HttpContent inputContent = new System.Net.Http.StringContent(objData, UnicodeEncoding.UTF8, "application/json");
-                HttpResponseMessage responseMessage = client.PostAsync("http://10.0.3.174/webApi/api/BookingPayments/PaymentRequest", inputContent).Result;
+                HttpResponseMessage responseMessage = client.PostAsync(API_URL + "BookingPayments/PaymentRequest", inputContent).Result;
                 if (responseMessage.IsSuccessStatusCode)
                 {
                     var responseData = responseMessage.Content.ReadAsStringAsync().Result;
@@ -1065,13 +1066,13 @@ namespace B2CPortal.Controllers
 
             using (var client = new HttpClient())
             {
-                client.DefaultRequestHeaders.Add("API_KEY", "API_KEY_PLACEHOLDER");
-                client.DefaultRequestHeaders.Add("API_USER", "API_USER_PLACEHOLDER");
+                client.DefaultRequestHeaders.Add("API_KEY", API_KEY);
+                client.DefaultRequestHeaders.Add("API_USER", API_USER);
                 client.DefaultRequestHeaders.Accept.Add(
                    new MediaTypeWithQualityHeaderValue("text/plain"));
                 var objData = JsonConvert.SerializeObject(leadTraveller);
                 HttpContent inputContent = new System.Net.Http.StringContent(objData, UnicodeEncoding.UTF8, "application/json");
-                HttpResponseMessage responseMessage = client.PostAsync("http://10.0.3.174/webApi/api/ReviewBooking/SaveLeadTraveler", inputContent).Result;
+                HttpResponseMessage responseMessage = client.PostAsync(API_URL + "ReviewBooking/SaveLeadTraveler", inputContent).Result;
                 if (responseMessage.IsSuccessStatusCode)
                 {
                     var responseData = responseMessage.Content.ReadAsStringAsync().Result;

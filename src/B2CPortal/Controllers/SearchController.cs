@@ -16,6 +16,7 @@ namespace B2CPortal.Controllers
     {
         string API_KEY = ConfigurationManager.AppSettings["API_KEY"].ToString();
         string API_USER = ConfigurationManager.AppSettings["API_USER"].ToString();
+        string API_URL = ConfigurationManager.AppSettings["API_URL"].ToString();
         [HttpGet]
         public ActionResult Index()
         {
@@ -48,7 +49,7 @@ namespace B2CPortal.Controllers
             HomeModal hp = new HomeModal();
             using (var handler = new HttpClient())
             {
-                handler.BaseAddress = new Uri("http://10.0.3.174/webApi/api/Home/PackageTypeList");
+                handler.BaseAddress = new Uri(API_URL + "Home/PackageTypeList");
                 handler.DefaultRequestHeaders.Add("API_KEY", API_KEY);
                 handler.DefaultRequestHeaders.Add("API_USER", API_USER);
                 handler.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
@@ -60,7 +61,7 @@ namespace B2CPortal.Controllers
                     dynamic test = JsonConvert.DeserializeObject(resString);
                     pt = JsonConvert.DeserializeObject<List<PackageType>>(Convert.ToString(test));
                 }
-                var pretain = handler.GetAsync("http://10.0.3.174/webApi/api/Home/PackageCategroryList").Result;
+                var pretain = handler.GetAsync(API_URL + "Home/PackageCategroryList").Result;
                 List<PackageCategory> ret = new List<PackageCategory>();
                 if (pretain.IsSuccessStatusCode)
                 {
@@ -68,7 +69,7 @@ namespace B2CPortal.Controllers
                     dynamic test = JsonConvert.DeserializeObject(resString);
                     ret = JsonConvert.DeserializeObject<List<PackageCategory>>(Convert.ToString(test));
                 }
-                var aret = handler.GetAsync("http://10.0.3.174/webApi/api/Home/DepartureCityList").Result;
+                var aret = handler.GetAsync(API_URL + "Home/DepartureCityList").Result;
                 List<DepartureCity> dtret = new List<DepartureCity>();
                 if (aret.IsSuccessStatusCode)
                 {
@@ -76,7 +77,7 @@ namespace B2CPortal.Controllers
                     dynamic test = JsonConvert.DeserializeObject(resString);
                     dtret = JsonConvert.DeserializeObject<List<DepartureCity>>(Convert.ToString(test));
                 }
-                var dret = handler.GetAsync("http://10.0.3.174/webApi/api/Home/DestinationCityList").Result;
+                var dret = handler.GetAsync(API_URL + "Home/DestinationCityList").Result;
                 List<DestinationCity> dsret = new List<DestinationCity>();
                 if (dret.IsSuccessStatusCode)
                 {
@@ -128,7 +129,7 @@ namespace B2CPortal.Controllers
 
                 using (var handler = new HttpClient())
                 {
-                    handler.BaseAddress = new Uri("http://10.0.3.174/webApi/api/BookingSearch/PackageSearchResult");
+                    handler.BaseAddress = new Uri(API_URL + "BookingSearch/PackageSearchResult");
                     handler.DefaultRequestHeaders.Add("API_KEY", API_KEY);
                     handler.DefaultRequestHeaders.Add("API_USER", API_USER);
                     handler.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));

@@ -79,4 +79,21 @@ namespace B2CPortal.Models.BookingCenter
         public string PaymentStatus { get; set; }
         public decimal PaymentAmount { get; set; }
     }
+
+    public class BookingTravelerDetailsParameters
+    {
+        public string Title { get; set; }
+        public string PassangerType { get; set; }
+        public string DOB { get; set; }
+        public string GivenName { get; set; }
+        public string SurName { get; set; }
+        public string Gender { get; set; }
+        public string EmailAddress { get; set; }
+        public string ContactNoCountryCode { get; set; }
+        public string ContactNo { get; set; }
+        public int IsLeadPassenger { get; set; }
+        public bool IsBookingPerson { get; set; }
+        public string Nationality { get; set; }
+        public int IsBed { get; set; }
+    }
 }

@@ -28,4 +28,24 @@ namespace B2CPortal.Models.CancellationPolicy
 
 
     }
+
+    public class CancellationPolicyFinalData
+    {
+        public string isPermitted { get; set; }
+        public string adult { get; set; }
+        public string child { get; set; }
+        public string infant { get; set; }
+        public string OnORAfter { get; set; }
+        public string OnORBefore { get; set; }
+    }
+
+    public class DateChangePolicyFinalData
+    {
+        public string isPermitted { get; set; }
+        public string adult { get; set; }
+        public string child { get; set; }
+        public string infant { get; set; }
+        public string OnORAfter { get; set; }
+        public string OnORBefore { get; set; }
+    }
 }

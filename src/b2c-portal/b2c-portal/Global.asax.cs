@@ -9,6 +9,7 @@ namespace B2CPortal
         protected void Application_Start()
         {
             AreaRegistration.RegisterAllAreas();
+            App_Start.FilterConfig.RegisterGlobalFilters(GlobalFilters.Filters);
             RouteConfig.RegisterRoutes(RouteTable.Routes);
         }
     }

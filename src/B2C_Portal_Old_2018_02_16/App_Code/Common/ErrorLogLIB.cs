@@ -13,6 +13,7 @@ namespace B2CPortal.Common
         {
             string API_KEY = ConfigurationManager.AppSettings["API_KEY"].ToString();
             string API_USER = ConfigurationManager.AppSettings["API_USER"].ToString();
+            string API_URL = ConfigurationManager.AppSettings["API_URL"].ToString();
             StackTrace trace = new StackTrace(ex, true);
             string fileName = "";
             string location = "";
@@ -48,7 +49,7 @@ namespace B2CPortal.Common
                 handler.DefaultRequestHeaders.Add("API_USER", API_USER);
                 handler.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
                 handler.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
-                HttpResponseMessage responseLogInfo = handler.PostAsync("http://10.0.3.174/webApi/api/ErrorLogInfo/SaveErrorLogInfo",content).Result;
+                HttpResponseMessage responseLogInfo = handler.PostAsync(API_URL + "ErrorLogInfo/SaveErrorLogInfo",content).Result;
             }
             //To Save Erro to Directory //
             try

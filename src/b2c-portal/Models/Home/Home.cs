@@ -63,4 +63,17 @@ namespace B2CPortal.Models.Home
         public string RoomSelection { get; set; }
 
     }
+
+    public class SearchCalendarParameters
+    {
+        public string DepartureIATACode { get; set; }
+        public string DestinationIATACode { get; set; }
+        public string[] PackageType { get; set; }
+        public int AirlineTraveller { get; set; }
+        public int HotelTraveller { get; set; }
+        public string PackageCategory { get; set; }
+        public string FromDate { get; set; }
+        public string ToDate { get; set; }
+        public string Flag { get; set; }
+    }
 }
