@@ -1,4 +1,4 @@
-// The portal's page scripts: the search form, and following a controller's JSON answer to the next page.
+// The portal's page scripts: the search form, the traveller inputs, and following a controller's JSON answer to the next page.
 function getJson(url, options) {
     return fetch(url, options).then(function (r) { return r.json(); });
 }
@@ -12,10 +12,11 @@ function post(params) {
     return { method: "POST", body: params, headers: { "Content-Type": "application/x-www-form-urlencoded" } };
 }
 
-function searchForm(form) {
-    var f = form.elements, departure = document.getElementById("departureName"), destination = document.getElementById("destination");
+// The traveller inputs (Views/Shared/Travellers.cshtml): an age input per child; returns a function that gives
+// the form's fields with the child counts and ages in the forms that SearchParameters reads.
+function travellers(form) {
+    var f = form.elements;
     var count = function (name) { return parseInt(f[name].value, 10) || 0; };
-
     function ages(countName, ageName, spanId) {
         var span = document.getElementById(spanId), old = span.dataset.ages ? span.dataset.ages.split(",") : [];
         span.innerHTML = "";
@@ -23,6 +24,28 @@ function searchForm(form) {
             span.insertAdjacentHTML("beforeend", '<label>Age <input type="number" min="0" max="17" name="' + ageName + '" value="' + (old[i] || 5) + '" /></label>');
         }
     }
+    [["ChildWithBedCount", "ChildWithBedAge", "ChildWithBedAges"], ["ChildWithOutBedCount", "ChildWithoutBedAge", "ChildWithoutBedAges"]].forEach(function (kind) {
+        ages.apply(null, kind);
+        f[kind[0]].addEventListener("change", function () { ages.apply(null, kind); });
+    });
+    return function () {
+        var params = new URLSearchParams(new FormData(form));
+        params.append("ChildCount", count("ChildWithBedCount") + count("ChildWithOutBedCount"));
+        [["ChildWithBedAge", 1], ["ChildWithoutBedAge", 0]].forEach(function (kind) {
+            params.getAll(kind[0]).forEach(function (age) {
+                params.append("ChildAgeAndBedData", age + "|" + kind[1]);
+                params.append("AllChildAgeValue", age);
+                params.append("AllChildBedStatus", kind[1]);
+            });
+        });
+        return params;
+    };
+}
+
+function searchForm(form) {
+    var f = form.elements, departure = document.getElementById("departureName"), destination = document.getElementById("destination");
+    var count = function (name) { return parseInt(f[name].value, 10) || 0; };
+    var fields = travellers(form);
 
     function calendar() {
         var types = Array.prototype.filter.call(form.querySelectorAll("[name=PackageTypes]"), function (c) { return c.checked; });
@@ -59,23 +82,9 @@ function searchForm(form) {
         f.IncludeFlights.value = e.target.checked ? 1 : 0;
         f.Flag.value = e.target.checked ? "P" : "L";
     });
-    ages("ChildWithBedCount", "ChildWithBedAge", "ChildWithBedAges");
-    ages("ChildWithOutBedCount", "ChildWithoutBedAge", "ChildWithoutBedAges");
-    f.ChildWithBedCount.addEventListener("change", function () { ages("ChildWithBedCount", "ChildWithBedAge", "ChildWithBedAges"); });
-    f.ChildWithOutBedCount.addEventListener("change", function () { ages("ChildWithOutBedCount", "ChildWithoutBedAge", "ChildWithoutBedAges"); });
     form.addEventListener("change", calendar);
-
     form.addEventListener("submit", function (e) {
         e.preventDefault();
-        var params = new URLSearchParams(new FormData(form));
-        params.append("ChildCount", count("ChildWithBedCount") + count("ChildWithOutBedCount"));
-        [["ChildWithBedAge", 1], ["ChildWithoutBedAge", 0]].forEach(function (kind) {
-            params.getAll(kind[0]).forEach(function (age) {
-                params.append("ChildAgeAndBedData", age + "|" + kind[1]);
-                params.append("AllChildAgeValue", age);
-                params.append("AllChildBedStatus", kind[1]);
-            });
-        });
-        follow("/Home/SearchData", post(params));
+        follow("/Home/SearchData", post(fields()));
     });
 }
