@@ -12,11 +12,11 @@ stop
 [ "$1" = stop ] && exit 0
 
 setting() { sed -n "s|.*key=\"$1\" value=\"\([^\"]*\)\".*|\1|p" src/Web.config; }
-dotnet build src/B2CPortal.csproj -nologo -v q
-dotnet build stubs/WebApi/WebApi.csproj -nologo -v q -o run/webapi
+dotnet build src/B2CPortal.csproj -nologo -v q -clp:ErrorsOnly
+dotnet build stubs/WebApi/WebApi.csproj -nologo -v q -clp:ErrorsOnly -o run/webapi
 api_port=$(setting API_URL | sed -E 's|.*:([0-9]+)/.*|\1|')
 
-nohup dotnet run/webapi/WebApi.dll --urls "http://127.0.0.1:$api_port" --API_KEY="$(setting API_KEY)" --API_USER="$(setting API_USER)" > run/webapi.log 2>&1 &
+nohup dotnet run/webapi/WebApi.dll --urls "http://127.0.0.1:$api_port" --API_KEY="$(setting API_KEY)" --API_USER="$(setting API_USER)" --Logging:LogLevel:Default=Warning > run/webapi.log 2>&1 &
 echo $! > run/webapi.pid
 nohup fastcgi-mono-server4 /applications=/:"$top/src" /socket=tcp:127.0.0.1:9180 /loglevels=Standard > run/mono.log 2>&1 &
 echo $! > run/mono.pid

@@ -74,7 +74,7 @@ namespace B2CPortal.Controllers
                 }
                 else
                 {
-                    if (validForHotel)
+                    if (validForHotel && searchParameter.IncludeFlights != 1)
                     {
                         model = CheckAvailability(searchParameter);
                         TempData.Keep();

@@ -156,7 +156,7 @@ namespace B2CPortal.Controllers
                     Session["ReviewData"] = packageReviewInfo;
                     return View(packageReviewInfo);
                 }
-                else if (hotelFlag)
+                else if (hotelFlag && searchParameters.IncludeFlights != 1)
                 {
                     packageReviewInfo = GetReviewPageData(searchParameters);
                     packageReviewInfo.reviewPackageData.Flag = searchParameters.Flag;
