@@ -200,6 +200,7 @@ api.MapPost("Booking/ConfirmBooking", (JsonObject q) =>
 api.MapPost("BookingPayments/PaymentRequest", (JsonObject q) => data.Add(data.Payments, q).ToString());
 api.MapPost("ErrorLogInfo/SaveErrorLogInfo", (JsonObject q) => data.Add(data.ErrorLogs, q) > 0);
 api.MapGet("ErrorLogInfo/ErrorLogList", () => data.ErrorLogs);
+api.MapGet("ReviewBooking/LeadTravelerList", () => data.LeadTravellers);
 api.MapGet("BookingCenter/BookingCenterList", () => data.Root["BookingCenters"]);
 app.Run();
 
