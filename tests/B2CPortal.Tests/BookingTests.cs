@@ -37,6 +37,18 @@ public class BookingTests
     }
 
     [Fact]
+    public async Task ASuccessThatTheGatewayDidNotSignForTheReviewsOrderIsNotTakenAsPaid()
+    {
+        var otherReview = await Reviewed(Browser.Travellers(2), "Double");
+        foreach (var payment in new[] { "", Browser.Payment(otherReview.Order) })
+        {
+            var page = await (await Reviewed(Browser.Travellers(2), "Double")).PayOnline("Success", payment: payment);
+            Assert.Matches("Booking with ID : \\d+ made in request mode but payment is Failed", page);
+            Assert.Contains("class=\"paid\">INR 0.00", page);
+        }
+    }
+
+    [Fact]
     public async Task BookingOfflineAtABookingCentre()
     {
         var browser = await Reviewed(Browser.Travellers(2), "Double");

@@ -1,5 +1,8 @@
+using System.Diagnostics;
 using System.Net;
+using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Xunit;
 
@@ -14,7 +17,16 @@ public class Browser
     public static readonly string Site = Environment.GetEnvironmentVariable("PORTAL_URL") ?? "http://127.0.0.1:8480";
     public const string Lead = "LeadfirstName=Amina&LeadlastName=Khan&LeadDOB=1980-01-01&LeadgenderList=F&Leademail=amina%40example.com&LeadcountryCodeList=%2B91&LeadcontactNo=9800000000";
 
+    // The checkout, the settings (src/Web.config) and run/ of the checkout that started the site.
+    public static readonly string Top = Ancestor(new DirectoryInfo(AppContext.BaseDirectory));
+    static readonly Dictionary<string, string> Settings = XDocument.Load(Path.Combine(Top, "src", "Web.config")).Descendants("add")
+        .Where(a => a.Attribute("key") != null).ToDictionary(a => (string)a.Attribute("key"), a => (string)a.Attribute("value"));
+    static string Ancestor(DirectoryInfo dir) => File.Exists(Path.Combine(dir.FullName, "src", "Web.config")) ? dir.FullName : Ancestor(dir.Parent);
+
     readonly HttpClient client = new(new HttpClientHandler { AllowAutoRedirect = false, CookieContainer = new CookieContainer() }) { BaseAddress = new Uri(Site) };
+
+    // The payment gateway's order of the last review page.
+    public string Order { get; private set; }
 
     public static string Date(int daysFromToday) => DateTime.Today.AddDays(daysFromToday).ToString("yyyy-MM-dd");
 
@@ -51,14 +63,25 @@ public class Browser
         Assert.Contains("/PackageDetails", await (await Get($"/Search/PostPackageDetails?packageID={package}&flightID={flight}")).Content.ReadAsStringAsync());
         await Page("/PackageDetails/Index");
         Assert.Contains("/ReviewBooking", await (await Get($"/PackageDetails/PostReviewPage?packageID={package}&flightID={flight}&RoomSelection={room}")).Content.ReadAsStringAsync());
-        return await Page("/ReviewBooking/Index");
+        var page = await Page("/ReviewBooking/Index");
+        Order = Regex.Match(page, "order_id: \"([^\"]+)\"").Groups[1].Value;
+        return page;
     }
 
-    // What the review page's script posts after the payment gateway's checkout, then the page it is sent to.
-    public async Task<string> PayOnline(string paymentStatus, string bookingPerson = "mainguest")
+    // What the gateway's checkout hands the page for a payment of an order: its ids, signed with PG_Secret as the gateway signs them.
+    public static string Payment(string order)
+    {
+        var payment = "pay_" + order;
+        var signature = Convert.ToHexStringLower(HMACSHA256.HashData(Encoding.UTF8.GetBytes(Settings["PG_Secret"]), Encoding.UTF8.GetBytes(order + "|" + payment)));
+        return $"&Razorpay_order_id={order}&Razorpay_payment_id={payment}&Razorpay_signature={signature}";
+    }
+
+    // What the review page's script posts after the payment gateway's checkout (by default, a paid one's payment of the review's order), then the page it is sent to.
+    public async Task<string> PayOnline(string paymentStatus, string bookingPerson = "mainguest", string payment = null)
     {
         var form = Lead + $"&inlineRadioOptionsTraveler={bookingPerson}&IsBookingPerson={bookingPerson}&LeadGender=F&LeadCountryCode=%2B91&ModeOfPayment=Online&PaymentStatus={paymentStatus}"
-            + "&firstName=Omar&lastName=Khan&email=omar%40example.com&countryCodeList=%2B91&CountryCode=%2B91&contactNo=9811111111";
+            + "&firstName=Omar&lastName=Khan&email=omar%40example.com&countryCodeList=%2B91&CountryCode=%2B91&contactNo=9811111111"
+            + (payment ?? (paymentStatus == "Success" ? Payment(Order) : ""));
         Assert.Equal("{\"Redirect\":\"/BookingInfo/BookingInfo\"}", await PostText("/ReviewBooking/ConfirmBooking", form));
         return await Page("/BookingInfo/BookingInfo");
     }
@@ -66,13 +89,33 @@ public class Browser
     // The back-end stand-in, reached with the settings in src/Web.config.
     public static async Task<string> StandIn(string path)
     {
-        var dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (!File.Exists(Path.Combine(dir.FullName, "src", "Web.config"))) dir = dir.Parent;
-        var settings = XDocument.Load(Path.Combine(dir.FullName, "src", "Web.config")).Descendants("add")
-            .Where(a => a.Attribute("key") != null).ToDictionary(a => (string)a.Attribute("key"), a => (string)a.Attribute("value"));
         using var api = new HttpClient();
-        api.DefaultRequestHeaders.Add("API_KEY", settings["API_KEY"]);
-        api.DefaultRequestHeaders.Add("API_USER", settings["API_USER"]);
-        return await api.GetStringAsync(settings["API_URL"] + path);
+        api.DefaultRequestHeaders.Add("API_KEY", Settings["API_KEY"]);
+        api.DefaultRequestHeaders.Add("API_USER", Settings["API_USER"]);
+        return await api.GetStringAsync(Settings["API_URL"] + path);
+    }
+
+    // Takes the steps with the stand-in stopped, then starts it again with the command line that start.sh gave it.
+    public static async Task WithoutStandIn(Func<Task> steps)
+    {
+        var pidFile = Path.Combine(Top, "run", "webapi.pid");
+        using var standIn = Process.GetProcessById(int.Parse(File.ReadAllText(pidFile)));
+        var command = string.Join(" ", File.ReadAllText($"/proc/{standIn.Id}/cmdline").TrimEnd('\0').Split('\0').Select(a => $"'{a}'"));
+        standIn.Kill();
+        standIn.WaitForExit();
+        try
+        {
+            await steps();
+        }
+        finally
+        {
+            Process.Start(new ProcessStartInfo("bash", ["-c", $"nohup {command} >> run/webapi.log 2>&1 & echo $! > run/webapi.pid"]) { WorkingDirectory = Top }).WaitForExit();
+            for (var i = 0; i < 100 && !await Answers(); i++) await Task.Delay(100);
+        }
+    }
+
+    static async Task<bool> Answers()
+    {
+        try { await StandIn("Home/PackageTypeList"); return true; } catch (HttpRequestException) { return false; }
     }
 }

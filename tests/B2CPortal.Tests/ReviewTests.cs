@@ -21,6 +21,7 @@ public class ReviewTests
         var saved = await Browser.StandIn("ReviewBooking/LeadTravelerList");
         Assert.Contains("\"AdultCount\":2,\"ChildCount\":1,\"InfantCount\":1,\"ChildWithBedAge\":\"9\",\"ChildWithoutBedAge\":\"\",\"ChildWithBedCount\":1,\"ChildWithOutBedCount\":0,\"PackageStartDate\":\"" + DateTime.Today.AddDays(30).ToString("dd/MM/yyyy") + "\",\"PackageID\":101,\"FlightID\":501", saved);
         Assert.Contains("\"ChildAgeAndBedData\":\"9|1\",\"Flag\":\"P\",\"RoomSelection\":\"Triple\"", saved);
+        Assert.Contains("\"Gender\":\"\",\"IpAddress\":\"127.0.0.1\"", saved);
         Assert.Contains("<h1>Review: Economy Umrah 15 Days</h1>", page);
         Assert.Contains("2 adult(s), 1 child(ren) with a bed, 0 without a bed, 1 infant(s)", page);
         Assert.Contains("<strong>Elaf Ajyad Hotel</strong> (4&#9733;), Makkah", page);

@@ -22,6 +22,16 @@ public class SiteTests
         var after = await Browser.StandIn("ErrorLogInfo/ErrorLogList");
         Assert.Equal(before + 1, Logs(after));
         Assert.Contains("NullReferenceException", after);
+        Assert.Contains("Object reference not set to an instance of an object", after);
+    }
+
+    [Fact]
+    public async Task WithTheBackEndDownAnErrorIsStillWrittenToTheErrorLogFile()
+    {
+        var log = Path.Combine(Browser.Top, "src", "Error_log", "errorlog.txt");
+        var before = File.Exists(log) ? File.ReadAllText(log).Length : 0;
+        await Browser.WithoutStandIn(async () => Assert.Contains("<h1 class=\"error\">Error.</h1>", await new Browser().Page("/PackageDetails/Index")));
+        Assert.Contains("Error Location: Index", File.ReadAllText(log)[before..]);
     }
 
     [Fact]

@@ -44,6 +44,10 @@ namespace B2CPortal.Controllers
                 BookingParameters bookingParameters = Session["BookingCenterData"] as BookingParameters;
                 bookingParameters.BookingCenterID = BookingCenterID;
                 BookingCenterDetails bookingCenter = GetBookingCenters().FirstOrDefault(x => x.BookingCenterID == BookingCenterID);
+                if (bookingCenter == null)
+                {
+                    return RedirectToAction("Index");
+                }
 
                 BookingSuccess bookingSuccess = new BookingSuccess();
                 BookingTravelerDetailsParameters LeadTravelerDetails = bookingParameters.bookingTravelerDetailsParameters.Where(x => x.IsLeadPassenger == 1).FirstOrDefault();

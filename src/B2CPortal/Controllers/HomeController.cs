@@ -232,6 +232,7 @@ namespace B2CPortal.Controllers
                     new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
 
                 HttpResponseMessage response1 = client.PostAsync(client.BaseAddress, inputContent).Result;
+                response1.EnsureSuccessStatusCode();
                 var responseString = response1.Content.ReadAsStringAsync().Result;
 
                 object data = Newtonsoft.Json.JsonConvert.DeserializeObject(responseString);
@@ -302,9 +303,10 @@ namespace B2CPortal.Controllers
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-                
+                ErrorLog error = new ErrorLog();
+                error.SaveErrorinfo(ex, Server.MapPath("~/Error_log/errorlog.txt"));
             }           
             string HotelListData = Newtonsoft.Json.JsonConvert.SerializeObject(Departure);
             return HotelListData;

@@ -361,6 +361,9 @@ namespace B2CPortal.Controllers
             }
             catch (Exception e)
             {
+                ErrorLog objErrorLog = new ErrorLog();
+                objErrorLog.SaveErrorinfo(e, Server.MapPath("~/Error_log/errorlog.txt"));
+                return PartialView("Error");
             }
 
             return PartialView("CancellationDateChangePolicy", allTypeBookingPolicies);
@@ -390,6 +393,7 @@ namespace B2CPortal.Controllers
                        new MediaTypeWithQualityHeaderValue("text/plain"));
                     HttpContent inputContent = new System.Net.Http.StringContent(objData, UnicodeEncoding.UTF8, "application/json");
                     HttpResponseMessage responseMessage = client.PostAsync(client.BaseAddress, inputContent).Result;
+                    responseMessage.EnsureSuccessStatusCode();
                     if (responseMessage.IsSuccessStatusCode)
                     {
                         var responseData = responseMessage.Content.ReadAsStringAsync().Result;
@@ -401,7 +405,9 @@ namespace B2CPortal.Controllers
             }
             catch (Exception e)
             {
-
+                ErrorLog objErrorLog = new ErrorLog();
+                objErrorLog.SaveErrorinfo(e, Server.MapPath("~/Error_log/errorlog.txt"));
+                return PartialView("Error");
             }
 
             return PartialView("BookingAmountDueStructure", bookingAmountDueStructure);
@@ -898,6 +904,11 @@ namespace B2CPortal.Controllers
                 paymentRequest.PaymentFor = "Package";
             }
             paymentRequest.PaymentMethodID = 7;
+            // The checkout's "Success" counts only for this review's order and amount, signed by the gateway.
+            if (travelerDataOnline.PaymentStatus == "Success" && !IsPaymentVerified(travelerDataOnline, BookingAmount))
+            {
+                travelerDataOnline.PaymentStatus = "Failed";
+            }
             if (travelerDataOnline.PaymentStatus == "Success")
             {
                 paymentRequest.PaymentStatusID = 1;
@@ -943,19 +954,25 @@ namespace B2CPortal.Controllers
             }
         }
 
+        // The gateway signs "order id|payment id" with the secret (HMAC-SHA256, in hex).
+        private bool IsPaymentVerified(TravelerDataOnline travelerDataOnline, decimal BookingAmount)
+        {
+            B2CPortal.Models.PaymentGetwayData paymentGetwayData = (Session["ReviewData"] as PackageReviewInfo).PaymentGetwayData;
+            string secret = Convert.ToString(ConfigurationManager.AppSettings["PG_Secret"]);
+            using (var hmac = new System.Security.Cryptography.HMACSHA256(Encoding.UTF8.GetBytes(secret)))
+            {
+                byte[] hash = hmac.ComputeHash(Encoding.UTF8.GetBytes(travelerDataOnline.Razorpay_order_id + "|" + travelerDataOnline.Razorpay_payment_id));
+                string signature = BitConverter.ToString(hash).Replace("-", "").ToLower();
+                return travelerDataOnline.Razorpay_order_id == paymentGetwayData.PG_OrderID
+                    && Convert.ToInt64(BookingAmount * 100) == paymentGetwayData.BookingAmountPG
+                    && signature == travelerDataOnline.Razorpay_signature;
+            }
+        }
+
 
         public void SaveLeadTravellerData(SearchParameters searchParameters)
         {
-            string ipaddress = "";
-            System.Net.IPHostEntry host;
-            host = System.Net.Dns.GetHostEntry(System.Net.Dns.GetHostName());
-            foreach (System.Net.IPAddress ip in host.AddressList)
-            {
-                if (ip.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork)
-                {
-                    ipaddress = ip.ToString();
-                }
-            }
+            string ipaddress = Request.UserHostAddress;
             BookingResponse data = new BookingResponse();
             LeadTravellerInfo leadTraveller = new LeadTravellerInfo();
 

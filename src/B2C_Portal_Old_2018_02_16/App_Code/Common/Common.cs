@@ -36,54 +36,58 @@ namespace B2CPortal.Common
             Int32 Port = Convert.ToInt32(ConfigurationManager.AppSettings["Port"]);
             try
             {
-                MailMessage WebMail = new MailMessage();
-                WebMail.From = new MailAddress(FromAddress);
-                WebMail.Subject = subject;
-                WebMail.Body = Body;
-                if ((htmlPaymentReceiptstring != "") && (PaymentFileName != "") && (InvoiceHtml == "") && (InvoicepdfName == ""))
+                using (MailMessage WebMail = new MailMessage())
                 {
-                    byte[] pdfbytes = MakePdf(htmlPaymentReceiptstring);
-                    WebMail.Attachments.Add(new Attachment(new MemoryStream(pdfbytes), PaymentFileName));
-                }
-                else if ((htmlPaymentReceiptstring == "") && (PaymentFileName == "") && (InvoiceHtml != "") && (InvoicepdfName != ""))
-                {
-                    byte[] pdfbytes = MakePdf(InvoiceHtml);
-                    WebMail.Attachments.Add(new Attachment(new MemoryStream(pdfbytes), InvoicepdfName));
-                }
+                    WebMail.From = new MailAddress(FromAddress);
+                    WebMail.Subject = subject;
+                    WebMail.Body = Body;
+                    if ((htmlPaymentReceiptstring != "") && (PaymentFileName != "") && (InvoiceHtml == "") && (InvoicepdfName == ""))
+                    {
+                        byte[] pdfbytes = MakePdf(htmlPaymentReceiptstring);
+                        WebMail.Attachments.Add(new Attachment(new MemoryStream(pdfbytes), PaymentFileName));
+                    }
+                    else if ((htmlPaymentReceiptstring == "") && (PaymentFileName == "") && (InvoiceHtml != "") && (InvoicepdfName != ""))
+                    {
+                        byte[] pdfbytes = MakePdf(InvoiceHtml);
+                        WebMail.Attachments.Add(new Attachment(new MemoryStream(pdfbytes), InvoicepdfName));
+                    }
 
-                WebMail.IsBodyHtml = true;
-                string[] tomail = ToEmailIds.Split(';');
-                foreach (var toidtemp1 in tomail)
-                {
-                    WebMail.To.Add(new MailAddress(toidtemp1));
-                }
-                if (!String.IsNullOrEmpty(CCEmailIds))
-                {
-                    string[] ccmail = CCEmailIds.Split(';');
-                    foreach (var ccidtemp2 in ccmail)
+                    WebMail.IsBodyHtml = true;
+                    string[] tomail = ToEmailIds.Split(';');
+                    foreach (var toidtemp1 in tomail)
                     {
-                        WebMail.CC.Add(new MailAddress(ccidtemp2));
+                        WebMail.To.Add(new MailAddress(toidtemp1));
                     }
-                }
-                if (!String.IsNullOrEmpty(BCCEmailIds))
-                {
-                    string[] bccmail = BCCEmailIds.Split(';');
-                    foreach (var bccedidtemp3 in bccmail)
+                    if (!String.IsNullOrEmpty(CCEmailIds))
                     {
-                        WebMail.Bcc.Add(new MailAddress(bccedidtemp3));
+                        string[] ccmail = CCEmailIds.Split(';');
+                        foreach (var ccidtemp2 in ccmail)
+                        {
+                            WebMail.CC.Add(new MailAddress(ccidtemp2));
+                        }
                     }
+                    if (!String.IsNullOrEmpty(BCCEmailIds))
+                    {
+                        string[] bccmail = BCCEmailIds.Split(';');
+                        foreach (var bccedidtemp3 in bccmail)
+                        {
+                            WebMail.Bcc.Add(new MailAddress(bccedidtemp3));
+                        }
+                    }
+                    using (SmtpClient smtp = new SmtpClient())
+                    {
+                        smtp.Host = Host;
+                        smtp.EnableSsl = true;
+                        System.Net.NetworkCredential NetworkCred = new System.Net.NetworkCredential();
+                        NetworkCred.UserName = UserName;
+                        NetworkCred.Password = Password;
+                        smtp.UseDefaultCredentials = true;
+                        smtp.Credentials = NetworkCred;
+                        smtp.Port = Port;
+                        smtp.Send(WebMail);
+                    }
+                    isSubmit = 1;
                 }
-                SmtpClient smtp = new SmtpClient();
-                smtp.Host = Host;
-                smtp.EnableSsl = true;
-                System.Net.NetworkCredential NetworkCred = new System.Net.NetworkCredential();
-                NetworkCred.UserName = UserName;
-                NetworkCred.Password = Password;
-                smtp.UseDefaultCredentials = true;
-                smtp.Credentials = NetworkCred;
-                smtp.Port = Port;
-                smtp.Send(WebMail);
-                isSubmit = 1;
             }
             catch (Exception ex)
             {
@@ -121,7 +125,7 @@ namespace B2CPortal.Common
             try
             {
 
-                string sendSMSURI = "http://quicksmart.in/api/pushsms?user=" + _userName + "&authkey=" + strAuthkey + "&sender=" + strSenderId + "&mobile=" + RecipientNumber + "&text=" + string.Format(@msgBodytemp) + "&rpt=1";
+                string sendSMSURI = "https://quicksmart.in/api/pushsms?user=" + _userName + "&authkey=" + strAuthkey + "&sender=" + strSenderId + "&mobile=" + RecipientNumber + "&text=" + Uri.EscapeDataString(msgBodytemp) + "&rpt=1";
                 var client = new RestClient(sendSMSURI);
                 var request = new RestRequest(Method.POST);
                 IRestResponse response = client.Execute(request);

@@ -31,6 +31,7 @@ namespace B2CPortal.Common
                 obj.ErrorMethod = location;
                 obj.ErrorLine = line;
                 obj.ErrorType = ex.GetType().Name.ToString().Replace("'", "");
+                obj.ErrorMessage = Msg;
                 obj.LoggedInUser = 0;
                 message = Environment.NewLine + "-------------------------------------------------" + Environment.NewLine;
                 message += "DateTime: " + DateTime.Now.ToString() + Environment.NewLine;
@@ -43,13 +44,20 @@ namespace B2CPortal.Common
             //To serialize Data and Passing to WEBAPI PARA 
             string data = JsonConvert.SerializeObject(obj);
             var content = new StringContent(data, System.Text.Encoding.UTF8, "application/json");
-            using (var handler = new HttpClient())
+            //An unreachable service must not keep the error from the file below
+            try
             {
-                handler.DefaultRequestHeaders.Add("API_KEY", API_KEY);
-                handler.DefaultRequestHeaders.Add("API_USER", API_USER);
-                handler.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
-                handler.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
-                HttpResponseMessage responseLogInfo = handler.PostAsync(API_URL + "ErrorLogInfo/SaveErrorLogInfo",content).Result;
+                using (var handler = new HttpClient())
+                {
+                    handler.DefaultRequestHeaders.Add("API_KEY", API_KEY);
+                    handler.DefaultRequestHeaders.Add("API_USER", API_USER);
+                    handler.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
+                    handler.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
+                    HttpResponseMessage responseLogInfo = handler.PostAsync(API_URL + "ErrorLogInfo/SaveErrorLogInfo",content).Result;
+                }
+            }
+            catch (Exception)
+            {
             }
             //To Save Erro to Directory //
             try

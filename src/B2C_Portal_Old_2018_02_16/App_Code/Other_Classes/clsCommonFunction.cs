@@ -60,6 +60,7 @@ namespace B2CPortal.App_Code
                     else
                     {
                         errormessage = "no matching paramaters found";
+                        throw new ArgumentException(errormessage);
                     }
                 }
                 errormessage = "error";
@@ -79,24 +80,27 @@ namespace B2CPortal.App_Code
                 {
                     result.Tables.Add("newdata");
                     (result.Tables["newdata"]).Columns.Add("data");
-                    (result.Tables["newdata"]).Rows.Add(cmd2.ExecuteScalar().ToString());
+                    (result.Tables["newdata"]).Rows.Add(Convert.ToString(cmd2.ExecuteScalar()));
                 }
                 else if (executiontype == 3)
                 { //using bulk copy
-                    SqlBulkCopy bulkCopy = new SqlBulkCopy(con);
-                    bulkCopy.DestinationTableName = procedure_name;
-
-                    for (int i = 0; i < dt.Columns.Count; i++)
+                    using (SqlBulkCopy bulkCopy = new SqlBulkCopy(con))
                     {
-                        bulkCopy.ColumnMappings.Add(dt.Columns[i].ColumnName.ToString().Trim(), dt.Columns[i].ColumnName.ToString().Trim());
-                    }
+                        bulkCopy.DestinationTableName = procedure_name;
 
-                    bulkCopy.WriteToServer(dt);
+                        for (int i = 0; i < dt.Columns.Count; i++)
+                        {
+                            bulkCopy.ColumnMappings.Add(dt.Columns[i].ColumnName.ToString().Trim(), dt.Columns[i].ColumnName.ToString().Trim());
+                        }
+
+                        bulkCopy.WriteToServer(dt);
+                    }
                 }
             }
             catch (Exception ex)
             {
                 Console.WriteLine("error");
+                throw;
             }
             finally
             {
@@ -157,6 +161,7 @@ namespace B2CPortal.App_Code
                     else
                     {
                         errormessage = "no matching paramaters found";
+                        throw new ArgumentException(errormessage);
                     }
                 }
                 errormessage = "error";
@@ -176,19 +181,21 @@ namespace B2CPortal.App_Code
                 {
                     result.Tables.Add("newdata");
                     (result.Tables["newdata"]).Columns.Add("data");
-                    (result.Tables["newdata"]).Rows.Add(cmd2.ExecuteScalar().ToString());
+                    (result.Tables["newdata"]).Rows.Add(Convert.ToString(cmd2.ExecuteScalar()));
                 }
                 else if (executiontype == 3)
                 { //using bulk copy
-                    SqlBulkCopy bulkCopy = new SqlBulkCopy(newcon, SqlBulkCopyOptions.Default, tran);
-                    bulkCopy.DestinationTableName = procedure_name;
-
-                    for (int i = 0; i < dt.Columns.Count; i++)
+                    using (SqlBulkCopy bulkCopy = new SqlBulkCopy(newcon, SqlBulkCopyOptions.Default, tran))
                     {
-                        bulkCopy.ColumnMappings.Add(dt.Columns[i].ColumnName.ToString().Trim(), dt.Columns[i].ColumnName.ToString().Trim());
-                    }
+                        bulkCopy.DestinationTableName = procedure_name;
 
-                    bulkCopy.WriteToServer(dt);
+                        for (int i = 0; i < dt.Columns.Count; i++)
+                        {
+                            bulkCopy.ColumnMappings.Add(dt.Columns[i].ColumnName.ToString().Trim(), dt.Columns[i].ColumnName.ToString().Trim());
+                        }
+
+                        bulkCopy.WriteToServer(dt);
+                    }
                 }
             }
             catch (Exception ex)
