@@ -1,1 +1,1 @@
-<%@ Application Codebehind="b2c-portal/b2c-portal/Global.asax.cs" Inherits="B2CPortal.MvcApplication" Language="C#" %>
+<%@ Application Codebehind="Global.asax.cs" Inherits="B2CPortal.MvcApplication" Language="C#" %>
