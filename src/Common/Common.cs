@@ -54,24 +54,24 @@ namespace B2CPortal.Common
 
                     WebMail.IsBodyHtml = true;
                     string[] tomail = ToEmailIds.Split(';');
-                    foreach (var toidtemp1 in tomail)
+                    foreach (var toEmailId in tomail)
                     {
-                        WebMail.To.Add(new MailAddress(toidtemp1));
+                        WebMail.To.Add(new MailAddress(toEmailId));
                     }
                     if (!String.IsNullOrEmpty(CCEmailIds))
                     {
                         string[] ccmail = CCEmailIds.Split(';');
-                        foreach (var ccidtemp2 in ccmail)
+                        foreach (var ccEmailId in ccmail)
                         {
-                            WebMail.CC.Add(new MailAddress(ccidtemp2));
+                            WebMail.CC.Add(new MailAddress(ccEmailId));
                         }
                     }
                     if (!String.IsNullOrEmpty(BCCEmailIds))
                     {
                         string[] bccmail = BCCEmailIds.Split(';');
-                        foreach (var bccedidtemp3 in bccmail)
+                        foreach (var bccEmailId in bccmail)
                         {
-                            WebMail.Bcc.Add(new MailAddress(bccedidtemp3));
+                            WebMail.Bcc.Add(new MailAddress(bccEmailId));
                         }
                     }
                     using (SmtpClient smtp = new SmtpClient())

@@ -19,7 +19,7 @@ namespace B2CPortal.Common
             string location = "";
             string Msg = "";
             int line = 0;
-            ErrorLogInfo obj = new ErrorLogInfo();
+            ErrorLogInfo errorLogInfo = new ErrorLogInfo();
             string message = "";
             foreach (StackFrame frame in trace.GetFrames())
             {
@@ -27,12 +27,12 @@ namespace B2CPortal.Common
                 location = frame.GetMethod().Name;
                 line = frame.GetFileLineNumber();
                 Msg = ex.StackTrace + ex.Message;
-                obj.ErrorPage = fileName;
-                obj.ErrorMethod = location;
-                obj.ErrorLine = line;
-                obj.ErrorType = ex.GetType().Name.ToString().Replace("'", "");
-                obj.ErrorMessage = Msg;
-                obj.LoggedInUser = 0;
+                errorLogInfo.ErrorPage = fileName;
+                errorLogInfo.ErrorMethod = location;
+                errorLogInfo.ErrorLine = line;
+                errorLogInfo.ErrorType = ex.GetType().Name.ToString().Replace("'", "");
+                errorLogInfo.ErrorMessage = Msg;
+                errorLogInfo.LoggedInUser = 0;
                 message = Environment.NewLine + "-------------------------------------------------" + Environment.NewLine;
                 message += "DateTime: " + DateTime.Now.ToString() + Environment.NewLine;
                 message += "Error Page: " + fileName + Environment.NewLine;
@@ -42,18 +42,18 @@ namespace B2CPortal.Common
                 message += "-------------------------------------------------" + Environment.NewLine;
             }
             //To serialize Data and Passing to WEBAPI PARA 
-            string data = JsonConvert.SerializeObject(obj);
+            string data = JsonConvert.SerializeObject(errorLogInfo);
             var content = new StringContent(data, System.Text.Encoding.UTF8, "application/json");
             //An unreachable service must not keep the error from the file below
             try
             {
-                using (var handler = new HttpClient())
+                using (var client = new HttpClient())
                 {
-                    handler.DefaultRequestHeaders.Add("API_KEY", API_KEY);
-                    handler.DefaultRequestHeaders.Add("API_USER", API_USER);
-                    handler.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
-                    handler.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
-                    HttpResponseMessage responseLogInfo = handler.PostAsync(API_URL + "ErrorLogInfo/SaveErrorLogInfo",content).Result;
+                    client.DefaultRequestHeaders.Add("API_KEY", API_KEY);
+                    client.DefaultRequestHeaders.Add("API_USER", API_USER);
+                    client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
+                    client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
+                    HttpResponseMessage responseLogInfo = client.PostAsync(API_URL + "ErrorLogInfo/SaveErrorLogInfo",content).Result;
                 }
             }
             catch (Exception)

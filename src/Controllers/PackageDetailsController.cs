@@ -24,15 +24,15 @@ namespace B2CPortal.Controllers
             try
             {
                 SearchParameters searchParameter = TempData["CheckAvailability"] as SearchParameters;
-                CheckAvailabilityParameter checkS = new CheckAvailabilityParameter();
+                CheckAvailabilityParameter parameters = new CheckAvailabilityParameter();
                 PackageDetailsData model = new PackageDetailsData();
 
                 bool validForHotel = false;
                 bool validForFlight = false;
-                checkS.PackageID = searchParameter.PackageID;
-                checkS.FlightID = searchParameter.FlightID;
-                checkS.HotelPersonCount = searchParameter.AdultCount + searchParameter.ChildWithBedCount;
-                checkS.FlightPersonCount = searchParameter.AdultCount + searchParameter.ChildCount;
+                parameters.PackageID = searchParameter.PackageID;
+                parameters.FlightID = searchParameter.FlightID;
+                parameters.HotelPersonCount = searchParameter.AdultCount + searchParameter.ChildWithBedCount;
+                parameters.FlightPersonCount = searchParameter.AdultCount + searchParameter.ChildCount;
                 
 
 
@@ -42,7 +42,7 @@ namespace B2CPortal.Controllers
                     client.DefaultRequestHeaders.Add("API_USER", API_USER);
                     client.DefaultRequestHeaders.Accept.Add(
                                  new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
-                    var parameter = Newtonsoft.Json.JsonConvert.SerializeObject(checkS);
+                    var parameter = Newtonsoft.Json.JsonConvert.SerializeObject(parameters);
                     var inputContent = new StringContent(parameter, Encoding.UTF8, "application/json");
 
                     HttpResponseMessage response1 = client.PostAsync(API_URL + "ReviewBooking/CheckHotelAvailability", inputContent).Result;
@@ -53,7 +53,7 @@ namespace B2CPortal.Controllers
                         validForHotel = Convert.ToBoolean(Convert.ToInt32(data));
                     }
 
-                    var Jsonstring = Newtonsoft.Json.JsonConvert.SerializeObject(checkS);
+                    var Jsonstring = Newtonsoft.Json.JsonConvert.SerializeObject(parameters);
                     var inputContent1 = new StringContent(parameter, Encoding.UTF8, "application/json");
 
                     HttpResponseMessage response2 = client.PostAsync(API_URL + "ReviewBooking/CheckFlightAvailability", inputContent1).Result;
@@ -202,7 +202,7 @@ namespace B2CPortal.Controllers
 
         public ListOfDefaultData GetDefaultPageLoadData()
         {
-            ListOfDefaultData List = new ListOfDefaultData();
+            ListOfDefaultData listOfDefaultData = new ListOfDefaultData();
             using (var client = new HttpClient())
             {
                 client.BaseAddress = new Uri(API_URL + "Home/PackageTypeList");
@@ -238,10 +238,10 @@ namespace B2CPortal.Controllers
                     DestinationList = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Models.Home.DestinationCity>>(Convert.ToString(data));
                 }
 
-                List.PackageTypelist = PackageType;
-                List.PackageCategoryList = PackageCategory;
-                List.DestinationCityList = DestinationList;
-                return List;
+                listOfDefaultData.PackageTypelist = PackageType;
+                listOfDefaultData.PackageCategoryList = PackageCategory;
+                listOfDefaultData.DestinationCityList = DestinationList;
+                return listOfDefaultData;
             }
         }
         

@@ -269,15 +269,15 @@ namespace B2CPortal.Controllers
                         reviewResults = JsonConvert.DeserializeObject<BookingRulesInfo>(Convert.ToString(results));
                     }
                 }
-                foreach (B2CPortal.Models.CancellationPolicy.CancellationPolicy style in reviewResults.CancellationRulesDetails)
+                foreach (B2CPortal.Models.CancellationPolicy.CancellationPolicy policy in reviewResults.CancellationRulesDetails)
                 {
                     CancellationPolicyFinalData finalDetails = new CancellationPolicyFinalData();
-                    if (style.IsPermmited)
+                    if (policy.IsPermmited)
                     {
                         finalDetails.isPermitted = "YES";
-                        finalDetails.adult = style.AdultCost;
-                        finalDetails.child = style.ChildCost;
-                        finalDetails.infant = style.InfantCost;
+                        finalDetails.adult = policy.AdultCost;
+                        finalDetails.child = policy.ChildCost;
+                        finalDetails.infant = policy.InfantCost;
 
                     }
                     else
@@ -287,7 +287,7 @@ namespace B2CPortal.Controllers
                         finalDetails.child = "Cancellation Restricted";
                         finalDetails.infant = "Cancellation Restricted";
                     }
-                    string[] Expression = Regex.Split(style.ConditionInText, "AND|OR");
+                    string[] Expression = Regex.Split(policy.ConditionInText, "AND|OR");
                     foreach (string value in Expression)
                     {
                         if (value.Contains("Is less than or equals to"))
@@ -312,15 +312,15 @@ namespace B2CPortal.Controllers
                     cancellationPolicyFinalData.Add(finalDetails);
                 }
 
-                foreach (B2CPortal.Models.CancellationPolicy.DateChangePolicy style in reviewResults.DateChangeRulesDetails)
+                foreach (B2CPortal.Models.CancellationPolicy.DateChangePolicy policy in reviewResults.DateChangeRulesDetails)
                 {
                     DateChangePolicyFinalData finalDetails = new DateChangePolicyFinalData();
-                    if (style.IsPermmited)
+                    if (policy.IsPermmited)
                     {
                         finalDetails.isPermitted = "YES";
-                        finalDetails.adult = style.AdultCost;
-                        finalDetails.child = style.ChildCost;
-                        finalDetails.infant = style.InfantCost;
+                        finalDetails.adult = policy.AdultCost;
+                        finalDetails.child = policy.ChildCost;
+                        finalDetails.infant = policy.InfantCost;
 
                     }
                     else
@@ -330,7 +330,7 @@ namespace B2CPortal.Controllers
                         finalDetails.child = "DateChange Restricted";
                         finalDetails.infant = "DateChange Restricted";
                     }
-                    string[] Expression = Regex.Split(style.ConditionInText, "AND|OR");
+                    string[] Expression = Regex.Split(policy.ConditionInText, "AND|OR");
                     foreach (string value in Expression)
                     {
                         if (value.Contains("Is less than or equals to"))

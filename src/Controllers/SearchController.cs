@@ -24,14 +24,14 @@ namespace B2CPortal.Controllers
             SearchData searchdata = new SearchData();            
             try
             {
-                PackageSearchData PSEARCH = new PackageSearchData();
+                PackageSearchData packageSearchData = new PackageSearchData();
                 //To Retain the TempData for further processing...    
                 TempData.Keep();
                 //Get HomeModal Data For Binding DropDowns....
                 searchdata.homeModal=GetHomeData();
                 //Populate the Package Search Data....
-                PSEARCH = SearchData(search);
-                searchdata.packagesForSort = PSEARCH.Packages;
+                packageSearchData = SearchData(search);
+                searchdata.packagesForSort = packageSearchData.Packages;
                 //Passing other data which need to process the sorting Functionality....
                 searchdata.searchParameters = search;
             }
@@ -46,51 +46,51 @@ namespace B2CPortal.Controllers
         }
         public HomeModal GetHomeData()
         {
-            HomeModal hp = new HomeModal();
-            using (var handler = new HttpClient())
+            HomeModal homeData = new HomeModal();
+            using (var client = new HttpClient())
             {
-                handler.BaseAddress = new Uri(API_URL + "Home/PackageTypeList");
-                handler.DefaultRequestHeaders.Add("API_KEY", API_KEY);
-                handler.DefaultRequestHeaders.Add("API_USER", API_USER);
-                handler.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
-                HttpResponseMessage response = handler.GetAsync(handler.BaseAddress).Result;
-                List<PackageType> pt = new List<PackageType>();
+                client.BaseAddress = new Uri(API_URL + "Home/PackageTypeList");
+                client.DefaultRequestHeaders.Add("API_KEY", API_KEY);
+                client.DefaultRequestHeaders.Add("API_USER", API_USER);
+                client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
+                HttpResponseMessage response = client.GetAsync(client.BaseAddress).Result;
+                List<PackageType> packageTypes = new List<PackageType>();
                 if (response.IsSuccessStatusCode)
                 {
                     var resString = response.Content.ReadAsStringAsync().Result;
                     dynamic test = JsonConvert.DeserializeObject(resString);
-                    pt = JsonConvert.DeserializeObject<List<PackageType>>(Convert.ToString(test));
+                    packageTypes = JsonConvert.DeserializeObject<List<PackageType>>(Convert.ToString(test));
                 }
-                var pretain = handler.GetAsync(API_URL + "Home/PackageCategroryList").Result;
-                List<PackageCategory> ret = new List<PackageCategory>();
-                if (pretain.IsSuccessStatusCode)
+                var responsePackageCategory = client.GetAsync(API_URL + "Home/PackageCategroryList").Result;
+                List<PackageCategory> packageCategories = new List<PackageCategory>();
+                if (responsePackageCategory.IsSuccessStatusCode)
                 {
-                    var resString = pretain.Content.ReadAsStringAsync().Result;
+                    var resString = responsePackageCategory.Content.ReadAsStringAsync().Result;
                     dynamic test = JsonConvert.DeserializeObject(resString);
-                    ret = JsonConvert.DeserializeObject<List<PackageCategory>>(Convert.ToString(test));
+                    packageCategories = JsonConvert.DeserializeObject<List<PackageCategory>>(Convert.ToString(test));
                 }
-                var aret = handler.GetAsync(API_URL + "Home/DepartureCityList").Result;
-                List<DepartureCity> dtret = new List<DepartureCity>();
-                if (aret.IsSuccessStatusCode)
+                var responseDeparture = client.GetAsync(API_URL + "Home/DepartureCityList").Result;
+                List<DepartureCity> departureCities = new List<DepartureCity>();
+                if (responseDeparture.IsSuccessStatusCode)
                 {
-                    var resString = aret.Content.ReadAsStringAsync().Result;
+                    var resString = responseDeparture.Content.ReadAsStringAsync().Result;
                     dynamic test = JsonConvert.DeserializeObject(resString);
-                    dtret = JsonConvert.DeserializeObject<List<DepartureCity>>(Convert.ToString(test));
+                    departureCities = JsonConvert.DeserializeObject<List<DepartureCity>>(Convert.ToString(test));
                 }
-                var dret = handler.GetAsync(API_URL + "Home/DestinationCityList").Result;
-                List<DestinationCity> dsret = new List<DestinationCity>();
-                if (dret.IsSuccessStatusCode)
+                var responseDestination = client.GetAsync(API_URL + "Home/DestinationCityList").Result;
+                List<DestinationCity> destinationCities = new List<DestinationCity>();
+                if (responseDestination.IsSuccessStatusCode)
                 {
-                    var resString = dret.Content.ReadAsStringAsync().Result;
+                    var resString = responseDestination.Content.ReadAsStringAsync().Result;
                     dynamic test = JsonConvert.DeserializeObject(resString);
-                    dsret = JsonConvert.DeserializeObject<List<DestinationCity>>(Convert.ToString(test));
+                    destinationCities = JsonConvert.DeserializeObject<List<DestinationCity>>(Convert.ToString(test));
                 }
-                hp.PackageTypeList = pt;
-                hp.PackageCategoryList = ret;
-                hp.DepartureCityList = dtret;
-                hp.DestinationCityList = dsret;
+                homeData.PackageTypeList = packageTypes;
+                homeData.PackageCategoryList = packageCategories;
+                homeData.DepartureCityList = departureCities;
+                homeData.DestinationCityList = destinationCities;
             }
-            return hp;
+            return homeData;
         }
         public PackageSearchData SearchData(SearchParameters searchParameters)
         {
@@ -98,51 +98,51 @@ namespace B2CPortal.Controllers
             TempData["SearchData"] = searchParameters;
             //To Retain the TempData for further processing...
             TempData.Keep();
-            PackageSearchData pkdata = new PackageSearchData();
+            PackageSearchData packageSearchData = new PackageSearchData();
             if (searchParameters != null)
             {
                 //Processing the String For Binding to List....
-                string packtype = searchParameters.PackageCategories;
-                string categroies = string.Join(",", searchParameters.PackageTypes);
+                string packageCategory = searchParameters.PackageCategories;
+                string packageType = string.Join(",", searchParameters.PackageTypes);
                 string departcity = searchParameters.DepartureCity;
-                string childerawith = "";
+                string childWithBedAge = "";
                 if (searchParameters.ChildWithBedAge != null)
                 {
-                    childerawith = String.Join(",", searchParameters.ChildWithBedAge);
+                    childWithBedAge = String.Join(",", searchParameters.ChildWithBedAge);
                 }
-                string childerawithout = "";
+                string childWithoutBedAge = "";
                 if (searchParameters.ChildWithoutBedAge != null)
                 {
-                    childerawithout = String.Join(",", searchParameters.ChildWithoutBedAge);
+                    childWithoutBedAge = String.Join(",", searchParameters.ChildWithoutBedAge);
                 }
                 //To Bind the Data to Array List....
-                GetBookingSearchDataClass objcls = new GetBookingSearchDataClass();
-                objcls.Date = Convert.ToDateTime(searchParameters.PackageStartDate).ToString("dd/MM/yyyy");
-                objcls.DepartureCity = departcity;
-                objcls.PackageCategory = packtype;
-                objcls.PackageType = categroies;
-                objcls.PackageData = searchParameters.AdultCount+" Adults,"+searchParameters.ChildWithOutBedCount+ " ChildrensWithOutBed,"+searchParameters.ChildWithBedCount+" ChildrensWithBed,"+searchParameters.InfantCount+" Infant,["+childerawithout.TrimEnd(',')+"] ChildrensWithOutBedAge,["+ childerawith.TrimEnd(',')+"] ChildrensWithBedAge";
-                objcls.Flag = searchParameters.Flag;
+                GetBookingSearchDataClass bookingSearchData = new GetBookingSearchDataClass();
+                bookingSearchData.Date = Convert.ToDateTime(searchParameters.PackageStartDate).ToString("dd/MM/yyyy");
+                bookingSearchData.DepartureCity = departcity;
+                bookingSearchData.PackageCategory = packageCategory;
+                bookingSearchData.PackageType = packageType;
+                bookingSearchData.PackageData = searchParameters.AdultCount+" Adults,"+searchParameters.ChildWithOutBedCount+ " ChildrensWithOutBed,"+searchParameters.ChildWithBedCount+" ChildrensWithBed,"+searchParameters.InfantCount+" Infant,["+childWithoutBedAge.TrimEnd(',')+"] ChildrensWithOutBedAge,["+ childWithBedAge.TrimEnd(',')+"] ChildrensWithBedAge";
+                bookingSearchData.Flag = searchParameters.Flag;
                 //To Convert Cls To JSON and PassIng to WEBAPI PARA For Getting Data....
-                string data = JsonConvert.SerializeObject(objcls);
+                string data = JsonConvert.SerializeObject(bookingSearchData);
                 var content = new StringContent(data, System.Text.Encoding.UTF8, "application/json");
 
-                using (var handler = new HttpClient())
+                using (var client = new HttpClient())
                 {
-                    handler.BaseAddress = new Uri(API_URL + "BookingSearch/PackageSearchResult");
-                    handler.DefaultRequestHeaders.Add("API_KEY", API_KEY);
-                    handler.DefaultRequestHeaders.Add("API_USER", API_USER);
-                    handler.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
-                    HttpResponseMessage response = handler.PostAsync(handler.BaseAddress,content).Result;
+                    client.BaseAddress = new Uri(API_URL + "BookingSearch/PackageSearchResult");
+                    client.DefaultRequestHeaders.Add("API_KEY", API_KEY);
+                    client.DefaultRequestHeaders.Add("API_USER", API_USER);
+                    client.DefaultRequestHeaders.Accept.Add(new System.Net.Http.Headers.MediaTypeWithQualityHeaderValue("text/plain"));
+                    HttpResponseMessage response = client.PostAsync(client.BaseAddress,content).Result;
                     if (response.IsSuccessStatusCode)
                     {
                         var resString = response.Content.ReadAsStringAsync().Result;
                         dynamic test = JsonConvert.DeserializeObject(resString);
-                        pkdata = JsonConvert.DeserializeObject<PackageSearchData>(Convert.ToString(test));
+                        packageSearchData = JsonConvert.DeserializeObject<PackageSearchData>(Convert.ToString(test));
                     }
                 }
             }
-            return pkdata;
+            return packageSearchData;
         }
         [HttpGet]
         public ActionResult PostPackageDetails(int packageID,int flightID)
