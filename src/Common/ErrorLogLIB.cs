@@ -30,7 +30,7 @@ namespace B2CPortal.Common
                 errorLogInfo.ErrorPage = fileName;
                 errorLogInfo.ErrorMethod = location;
                 errorLogInfo.ErrorLine = line;
-                errorLogInfo.ErrorType = ex.GetType().Name.ToString().Replace("'", "");
+                errorLogInfo.ErrorType = ex.GetType().Name.Replace("'", "");
                 errorLogInfo.ErrorMessage = Msg;
                 errorLogInfo.LoggedInUser = 0;
                 message = Environment.NewLine + "-------------------------------------------------" + Environment.NewLine;

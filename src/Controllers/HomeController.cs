@@ -167,8 +167,7 @@ namespace B2CPortal.Controllers
                 }
             }
 
-            string HotelListData = Newtonsoft.Json.JsonConvert.SerializeObject(Departure);
-            return HotelListData;
+            return Newtonsoft.Json.JsonConvert.SerializeObject(Departure);
         }
 
         [HttpGet]
@@ -190,8 +189,7 @@ namespace B2CPortal.Controllers
                     Destination = Newtonsoft.Json.JsonConvert.DeserializeObject<List<DepartureCity>>(Convert.ToString(data));
                 }
             }
-            string HotelListData = Newtonsoft.Json.JsonConvert.SerializeObject(Destination);
-            return HotelListData;
+            return Newtonsoft.Json.JsonConvert.SerializeObject(Destination);
         }
 
         [HttpPost]
@@ -308,8 +306,7 @@ namespace B2CPortal.Controllers
                 ErrorLog error = new ErrorLog();
                 error.SaveErrorinfo(ex, Server.MapPath("~/Error_log/errorlog.txt"));
             }           
-            string HotelListData = Newtonsoft.Json.JsonConvert.SerializeObject(Departure);
-            return HotelListData;
+            return Newtonsoft.Json.JsonConvert.SerializeObject(Departure);
         }
     }
 }

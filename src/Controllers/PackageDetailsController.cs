@@ -53,7 +53,6 @@ namespace B2CPortal.Controllers
                         validForHotel = Convert.ToBoolean(Convert.ToInt32(data));
                     }
 
-                    var Jsonstring = Newtonsoft.Json.JsonConvert.SerializeObject(parameters);
                     var inputContent1 = new StringContent(parameter, Encoding.UTF8, "application/json");
 
                     HttpResponseMessage response2 = client.PostAsync(API_URL + "ReviewBooking/CheckFlightAvailability", inputContent1).Result;
@@ -196,7 +195,7 @@ namespace B2CPortal.Controllers
                     }
                 }
             }
-            return Newtonsoft.Json.JsonConvert.SerializeObject(model); ;
+            return Newtonsoft.Json.JsonConvert.SerializeObject(model);
         }
 
 

@@ -136,7 +136,6 @@ namespace B2CPortal.Controllers
                         dynamic results = JsonConvert.DeserializeObject(responseData);
                         hotelFlag = Convert.ToBoolean(Convert.ToInt32(results));
                     }
-                    var objData = JsonConvert.SerializeObject(parameters);
                     HttpContent requestContent = new System.Net.Http.StringContent(objClientData, UnicodeEncoding.UTF8, "application/json");
                     HttpResponseMessage FlightResponseMessage = client.PostAsync(API_URL + "ReviewBooking/CheckFlightAvailability", requestContent).Result;
                     if (FlightResponseMessage.IsSuccessStatusCode)
@@ -294,15 +293,13 @@ namespace B2CPortal.Controllers
                         {
                             int Days = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(value, @"\d+").Value);
                             DateTime DateOnOrafter = Convert.ToDateTime(DepartureDate).AddDays(-Days);
-                            string strOnOrAfter = Days + " Days";
-                            finalDetails.OnORAfter = strOnOrAfter;
+                            finalDetails.OnORAfter = Days + " Days";
                         }
                         if (value.Contains("Is greater than or equals"))
                         {
                             int Days = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(value, @"\d+").Value);
                             DateTime DateOnOrafter = Convert.ToDateTime(DepartureDate).AddDays(-Days);
-                            string strOnOrAfter = Days + " Days";
-                            finalDetails.OnORBefore = strOnOrAfter;
+                            finalDetails.OnORBefore = Days + " Days";
                         }
                     }
                     if (string.IsNullOrEmpty(finalDetails.OnORAfter))
@@ -337,15 +334,13 @@ namespace B2CPortal.Controllers
                         {
                             int Days = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(value, @"\d+").Value);
                             DateTime DateOnOrafter = Convert.ToDateTime(DepartureDate).AddDays(-Days);
-                            string strOnOrAfter = Days + " Days";
-                            finalDetails.OnORAfter = strOnOrAfter;
+                            finalDetails.OnORAfter = Days + " Days";
                         }
                         if (value.Contains("Is greater than or equals"))
                         {
                             int Days = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(value, @"\d+").Value);
                             DateTime DateOnOrafter = Convert.ToDateTime(DepartureDate).AddDays(-Days);
-                            string strOnOrAfter = Days + " Days";
-                            finalDetails.OnORBefore = strOnOrAfter;
+                            finalDetails.OnORBefore = Days + " Days";
                         }
                     }
                     if (string.IsNullOrEmpty(finalDetails.OnORAfter))
@@ -426,24 +421,23 @@ namespace B2CPortal.Controllers
             bookingParameters.BookingType = searchParameters.Flag;
             bookingParameters.RoomType = searchParameters.RoomSelection;
 
-            string txtFirstName = System.Convert.ToString(Request["firstName"]);
-            string txtLastName = System.Convert.ToString(Request["lastName"]);
-            string txtDOB = System.Convert.ToString(Request["DOB"]);
-            string ddlGender = System.Convert.ToString(Request["genderList"]);
-            string txtEmail = System.Convert.ToString(Request["email"]);
-            string ddlCountryCode = System.Convert.ToString(Request["countryCodeList"]);
-            string txtContactNo = System.Convert.ToString(Request["contactNo"]);
+            string txtFirstName = Request["firstName"];
+            string txtLastName = Request["lastName"];
+            string txtDOB = Request["DOB"];
+            string ddlGender = Request["genderList"];
+            string txtEmail = Request["email"];
+            string ddlCountryCode = Request["countryCodeList"];
+            string txtContactNo = Request["contactNo"];
 
-            string txtLeadFirstName = System.Convert.ToString(Request["LeadfirstName"]);
-            string txtLeadLastName = System.Convert.ToString(Request["LeadlastName"]);
-            string txtLeadDOB = System.Convert.ToString(Request["LeadDOB"]);
-            string ddlLeadGender = System.Convert.ToString(Request["LeadgenderList"]);
-            string txtLeadEmail = System.Convert.ToString(Request["Leademail"]);
-            string ddlLeadCountryCode = System.Convert.ToString(Request["LeadcountryCodeList"]);
-            string txtLeadContactNo = System.Convert.ToString(Request["LeadcontactNo"]);
+            string txtLeadFirstName = Request["LeadfirstName"];
+            string txtLeadLastName = Request["LeadlastName"];
+            string txtLeadDOB = Request["LeadDOB"];
+            string ddlLeadGender = Request["LeadgenderList"];
+            string txtLeadEmail = Request["Leademail"];
+            string ddlLeadCountryCode = Request["LeadcountryCodeList"];
+            string txtLeadContactNo = Request["LeadcontactNo"];
 
-            string IsBookingPerson = System.Convert.ToString(Request["inlineRadioOptionsTraveler"]);
-            string modeOfPayment = System.Convert.ToString(Request["inlineRadioOptionsPayment"]);
+            string IsBookingPerson = Request["inlineRadioOptionsTraveler"];
 
             List<BookingTravelerDetailsParameters> bookingTravelerDetailsParameters = new List<BookingTravelerDetailsParameters>();
 
@@ -619,7 +613,6 @@ namespace B2CPortal.Controllers
                 string txtLeadContactNo = travelerDataOnline.LeadContactNo;
 
                 string IsBookingPerson = travelerDataOnline.IsBookingPerson;
-                string modeOfPayment = travelerDataOnline.ModeOfPayment;
 
                 List<BookingTravelerDetailsParameters> bookingTravelerDetailsParameters = new List<BookingTravelerDetailsParameters>();
 
@@ -823,8 +816,8 @@ namespace B2CPortal.Controllers
             }
             catch (Exception e)
             {
-                bookingSuccess.LeadTravelerName = Convert.ToString(travelerDataOnline.LeadFirstName) + " " + Convert.ToString(travelerDataOnline.LeadLastName);
-                bookingSuccess.LeadTravelerEmail = Convert.ToString(travelerDataOnline.LeadEmail);
+                bookingSuccess.LeadTravelerName = travelerDataOnline.LeadFirstName + " " + travelerDataOnline.LeadLastName;
+                bookingSuccess.LeadTravelerEmail = travelerDataOnline.LeadEmail;
 
                 if (TransactionStatus == "Failed")
                 {
@@ -862,8 +855,8 @@ namespace B2CPortal.Controllers
             input.Add("receipt", "12121");
             input.Add("payment_capture", 1);
 
-            string key = Convert.ToString(ConfigurationManager.AppSettings["PG_Key"]);
-            string secret = Convert.ToString(ConfigurationManager.AppSettings["PG_Secret"]);
+            string key = ConfigurationManager.AppSettings["PG_Key"];
+            string secret = ConfigurationManager.AppSettings["PG_Secret"];
             string PG_OrderID = "";
 
             Razorpay.Api.RazorpayClient client = new Razorpay.Api.RazorpayClient(key, secret);
@@ -958,7 +951,7 @@ namespace B2CPortal.Controllers
         private bool IsPaymentVerified(TravelerDataOnline travelerDataOnline, decimal BookingAmount)
         {
             B2CPortal.Models.PaymentGetwayData paymentGetwayData = (Session["ReviewData"] as PackageReviewInfo).PaymentGetwayData;
-            string secret = Convert.ToString(ConfigurationManager.AppSettings["PG_Secret"]);
+            string secret = ConfigurationManager.AppSettings["PG_Secret"];
             using (var hmac = new System.Security.Cryptography.HMACSHA256(Encoding.UTF8.GetBytes(secret)))
             {
                 byte[] hash = hmac.ComputeHash(Encoding.UTF8.GetBytes(travelerDataOnline.Razorpay_order_id + "|" + travelerDataOnline.Razorpay_payment_id));
@@ -973,7 +966,6 @@ namespace B2CPortal.Controllers
         public void SaveLeadTravellerData(SearchParameters searchParameters)
         {
             string ipaddress = Request.UserHostAddress;
-            BookingResponse data = new BookingResponse();
             LeadTravellerInfo leadTraveller = new LeadTravellerInfo();
 
             if (searchParameters.PackageCategories != null)

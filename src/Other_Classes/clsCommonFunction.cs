@@ -9,7 +9,6 @@ namespace B2CPortal.App_Code
         private SqlCommand cmd1;
         private SqlCommand cmd2;
         private SqlDataAdapter da;
-        private Int32 i;
         SqlConnection con = new SqlConnection();
 
         public clsCommonFunction()
@@ -41,7 +40,6 @@ namespace B2CPortal.App_Code
                         {
                             if (k < (cmd1.Parameters.Count - 1))
                             {
-                                string type = par.DbType.ToString();
                                 string val = dt.Rows[k][1].ToString();
                                 if (par.Direction != ParameterDirection.Output)
                                 {
@@ -63,7 +61,6 @@ namespace B2CPortal.App_Code
                         throw new ArgumentException(errormessage);
                     }
                 }
-                errormessage = "error";
                 if (executiontype == 0)
                 {
                     result.Tables.Add("newdata");
@@ -90,7 +87,7 @@ namespace B2CPortal.App_Code
 
                         for (int i = 0; i < dt.Columns.Count; i++)
                         {
-                            bulkCopy.ColumnMappings.Add(dt.Columns[i].ColumnName.ToString().Trim(), dt.Columns[i].ColumnName.ToString().Trim());
+                            bulkCopy.ColumnMappings.Add(dt.Columns[i].ColumnName.Trim(), dt.Columns[i].ColumnName.Trim());
                         }
 
                         bulkCopy.WriteToServer(dt);
@@ -139,7 +136,6 @@ namespace B2CPortal.App_Code
                         {
                             if (k < (cmd1.Parameters.Count - 1))
                             {
-                                string type = par.DbType.ToString();
                                 string val = dt.Rows[k][1].ToString();
                                 if (par.Direction != ParameterDirection.Output)
                                 {
@@ -164,7 +160,6 @@ namespace B2CPortal.App_Code
                         throw new ArgumentException(errormessage);
                     }
                 }
-                errormessage = "error";
                 if (executiontype == 0)
                 {
                     result.Tables.Add("newdata");
@@ -191,7 +186,7 @@ namespace B2CPortal.App_Code
 
                         for (int i = 0; i < dt.Columns.Count; i++)
                         {
-                            bulkCopy.ColumnMappings.Add(dt.Columns[i].ColumnName.ToString().Trim(), dt.Columns[i].ColumnName.ToString().Trim());
+                            bulkCopy.ColumnMappings.Add(dt.Columns[i].ColumnName.Trim(), dt.Columns[i].ColumnName.Trim());
                         }
 
                         bulkCopy.WriteToServer(dt);

@@ -1,6 +1,5 @@
 using B2CPortal.Models.Home;
 using System.Collections.Generic;
-using B2CPortal.Models.Home;
 
 namespace B2CPortal.Models.PackageDetails
 {
